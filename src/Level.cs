@@ -150,7 +150,7 @@ namespace QuickGolf
         /// <summary>
         /// Activating or hiding also rewrites each coin's label from its stored Value.
         /// </summary>
-        public void SetActive(bool value)
+        public void SetActive(bool value = true)
         {
             LevelTrans.gameObject.SetActive(value);
             foreach (Coin item in coins)
@@ -204,7 +204,7 @@ namespace QuickGolf
                 Value = value;
             }
 
-            public void SetActive(bool value)
+            public void SetActive(bool value = true)
             {
                 CoinTrans.gameObject.SetActive(value);
             }

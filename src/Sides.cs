@@ -1,0 +1,8 @@
+namespace QuickGolf
+{
+    public enum Sides
+    {
+        LeftTop,
+        RightTop
+    }
+}
