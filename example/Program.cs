@@ -108,7 +108,7 @@ namespace Example
                               cursor.PunchDirHolder.gameObject.activeSelf ? "" : " hidden");
         }
 
-        /// <summary> Each active UI object, indented under its parent, with its text or fill. </summary>
+        /// <summary> Each active UI object, indented under its parent, with its text or fill, and where a shaken one stands. </summary>
         static void Print(Transform parent, int depth)
         {
             foreach (Transform t in parent)
@@ -117,7 +117,8 @@ namespace Example
                 Text text = t.GetComponent<Text>();
                 Image image = t.GetComponent<Image>();
                 Console.WriteLine(new string(' ', 2 * depth) + t.name + (text != null && !string.IsNullOrEmpty(text.text) ? ": " + text.text : "")
-                                  + (image != null && image.fillAmount < 1 ? string.Format(" (fill {0:F2})", image.fillAmount) : ""));
+                                  + (image != null && image.fillAmount < 1 ? string.Format(" (fill {0:F2})", image.fillAmount) : "")
+                                  + (t is RectTransform && ((Vector2)t.localPosition).magnitude > 0 ? " at " + (Vector2)t.localPosition : ""));
                 Print(t, depth + 1);
             }
         }
