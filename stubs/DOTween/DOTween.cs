@@ -1,5 +1,4 @@
 // Stands in for DOTween's DOTween class, its "[DOTween]" updater and its extension methods (DG.Tweening).
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -57,17 +56,12 @@ namespace DG.Tweening
     {
         public static T SetLoops<T>(this T t, int loops) where T : Tween
         {
-            if (t != null)
-                t.loops = loops < -1 ? 1 : loops;
+            t.loops = loops;
             return t;
         }
 
         public static void Kill(this Tween t, bool complete = false)
         {
-            if (t == null || t.killed)
-                return;
-            if (complete && !t.complete)
-                t.Complete();
             t.killed = true;
             DOTween.Remove(t);
         }
@@ -77,7 +71,7 @@ namespace DG.Tweening
     {
         public static Tweener DOMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
         {
-            return new Tweener(() => target.position, v => target.position = snapping ? Snap(v) : v, endValue, duration);
+            return new Tweener(() => target.position, v => target.position = v, endValue, duration);
         }
 
         public static Tweener DOScale(this Transform target, Vector3 endValue, float duration)
@@ -88,11 +82,6 @@ namespace DG.Tweening
         public static Tweener DOLocalRotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
         {
             return new Tweener(() => target.localEulerAngles, v => target.localEulerAngles = v, endValue, duration);
-        }
-
-        private static Vector3 Snap(Vector3 v)
-        {
-            return new Vector3((float)Math.Round(v.x), (float)Math.Round(v.y), (float)Math.Round(v.z));
         }
     }
 }

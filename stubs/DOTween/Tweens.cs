@@ -46,7 +46,6 @@ namespace DG.Tweening
 
         internal abstract float RunCycle(float dt, out bool cycleDone);
         internal abstract void RestartCycle();
-        internal abstract void Complete();
     }
 
     public class Tweener : Tween
@@ -92,11 +91,6 @@ namespace DG.Tweening
         {
             elapsed = 0f;
         }
-
-        internal override void Complete()
-        {
-            setter(endValue);
-        }
     }
 
     public class Sequence : Tween
@@ -111,8 +105,6 @@ namespace DG.Tweening
 
         public Sequence Append(Tween t)
         {
-            if (t == null)
-                return this;
             DOTween.Remove(t);
             Tweener tweener = t as Tweener;
             if (tweener != null)
@@ -141,12 +133,6 @@ namespace DG.Tweening
             index = 0;
             foreach (Tween child in children)
                 child.Reset();
-        }
-
-        internal override void Complete()
-        {
-            for (; index < children.Count; index++)
-                children[index].Complete();
         }
     }
 }

@@ -10,7 +10,6 @@ namespace Zenject
     {
         internal readonly List<Binding> Bindings = new List<Binding>();
         internal readonly Dictionary<Type, object> Singletons = new Dictionary<Type, object>();
-        private readonly HashSet<Type> building = new HashSet<Type>();
 
         public BinderGeneric<TContract> Bind<TContract>()
         {
@@ -65,18 +64,7 @@ namespace Zenject
             {
                 return instance;
             }
-            if (!building.Add(binding.Concrete))
-            {
-                throw new InvalidOperationException("Zenject: circular constructor dependency on " + binding.Concrete.FullName);
-            }
-            try
-            {
-                instance = binding.Create != null ? binding.Create() : Construct(binding.Concrete, new object[0]);
-            }
-            finally
-            {
-                building.Remove(binding.Concrete);
-            }
+            instance = binding.Create != null ? binding.Create() : Construct(binding.Concrete, new object[0]);
             // Cached before field injection, so objects that inject each other through fields resolve.
             Singletons[binding.Concrete] = instance;
             InjectFields(instance);
