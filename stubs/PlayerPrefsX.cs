@@ -1,4 +1,4 @@
-// Stands in for the community PlayerPrefsX script: bools kept in PlayerPrefs as 1/0 ints.
+// Replacement for the community PlayerPrefsX script: bools kept in PlayerPrefs as 1/0 ints.
 using UnityEngine;
 
 public class PlayerPrefsX

@@ -1,4 +1,4 @@
-// Stands in for DOTween's DOTween class, its "[DOTween]" updater and its extension methods (DG.Tweening).
+// Replacement for DOTween's DOTween class, its "[DOTween]" updater and its extension methods (DG.Tweening).
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,4 +1,4 @@
-// Stands in for DOTween's Tween, Tweener, Sequence and RotateMode (DG.Tweening).
+// Replacement for DOTween's Tween, Tweener, Sequence and RotateMode (DG.Tweening).
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Stands in for the Google Mobile Ads (AdMob) plug-in's interstitial API (GoogleMobileAds.Api).
+// Plain stand-in for the AdMob plug-in's interstitial API (GoogleMobileAds.Api).
 using System;
 
 namespace GoogleMobileAds.Api

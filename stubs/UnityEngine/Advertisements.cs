@@ -1,4 +1,4 @@
-// Stands in for Unity Ads (UnityEngine.Advertisements): every zone is ready and every video plays to the end.
+// Plain stand-in for Unity Ads (UnityEngine.Advertisements): every zone is ready and every video plays to the end.
 using System;
 
 namespace UnityEngine.Advertisements
