@@ -22,12 +22,12 @@ namespace Example
             {
                 Transform level = Piece(i == 0 ? "LevelTutorial" : "Level" + i, edge, 12, 0, -depth, 4);
                 Collider<BoxCollider2D>("Ground", level, -1, -0.25f).size = new Vector2(8, 0.5f);
-                Child("BallPos", level, -4, 0.5f);
+                Scene.Child("BallPos", level, -4, 0.5f);
                 for (int c = 0; c < 3; c++)
                 {
                     Transform coin = Collider<CircleCollider2D>("Coin" + c, level, -1.5f + 1.5f * c, 2.5f).transform;
                     coin.GetComponent<CircleCollider2D>().radius = 0.3f;
-                    Child("Value", coin, 0, 0).gameObject.AddComponent<TextMesh>();
+                    Scene.Child("Value", coin, 0, 0).gameObject.AddComponent<TextMesh>();
                 }
                 BoxCollider2D flag = Collider<BoxCollider2D>("Flag", level, 4, -0.5f);
                 flag.size = new Vector2(1, 4);
@@ -45,27 +45,19 @@ namespace Example
         static Transform Piece(string name, Mesh edge, float width, float rise, float bottom, float top)
         {
             Transform piece = new GameObject(name).transform;
-            Transform parts = Child("FieldPartsHolder", piece, 0, 0);
-            Child("FieldL", parts, -width / 2, 0).gameObject.AddComponent<MeshFilter>().sharedMesh = edge;
-            Child("FieldR", parts, width / 2, rise).gameObject.AddComponent<MeshFilter>().sharedMesh = edge;
-            Child("ButtomObj", piece, 0, bottom);
-            Child("TopObj", piece, 0, top);
+            Transform parts = Scene.Child("FieldPartsHolder", piece, 0, 0);
+            Scene.Child("FieldL", parts, -width / 2, 0).gameObject.AddComponent<MeshFilter>().sharedMesh = edge;
+            Scene.Child("FieldR", parts, width / 2, rise).gameObject.AddComponent<MeshFilter>().sharedMesh = edge;
+            Scene.Child("ButtomObj", piece, 0, bottom);
+            Scene.Child("TopObj", piece, 0, top);
             return piece;
         }
 
         static T Collider<T>(string name, Transform parent, float x, float y) where T : Collider2D
         {
-            T collider = Child(name, parent, x, y).gameObject.AddComponent<T>();
+            T collider = Scene.Child(name, parent, x, y).gameObject.AddComponent<T>();
             collider.isTrigger = name != "Ground";
             return collider;
-        }
-
-        static Transform Child(string name, Transform parent, float x, float y)
-        {
-            Transform t = new GameObject(name).transform;
-            t.parent = parent;
-            t.localPosition = new Vector3(x, y, 0);
-            return t;
         }
     }
 }

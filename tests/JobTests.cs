@@ -1,6 +1,5 @@
 // One test per job of the game (shared/JOBS.md), played through the example's typed commands.
 using System;
-using System.Globalization;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -11,13 +10,13 @@ namespace Tests
         const string Passed = Play.Passed;
         const string Chip = "wait 0.25; down; wait 0.25; up";
         const string Hole = "down; wait 0.25; up";
-        const string Out = "event OutOfBounds; wait 1.3";
+        const string Out = Play.Out;
 
         /// <summary> The ball's position on a screen. </summary>
         static float[] Ball(string screen)
         {
             Match m = Regex.Match(screen, @"ball \((\S+), (\S+)\)");
-            return new[] { float.Parse(m.Groups[1].Value, CultureInfo.InvariantCulture), float.Parse(m.Groups[2].Value, CultureInfo.InvariantCulture) };
+            return new[] { Play.Num(m.Groups[1].Value), Play.Num(m.Groups[2].Value) };
         }
 
         [Fact]
@@ -234,7 +233,7 @@ namespace Tests
             Match level = Regex.Match(s[0], @"level \w+: flag \((\S+), -2\.00\), coins 1 of 3 shown");
             Assert.True(level.Success);
             Assert.Contains(level.Value, s[1]);
-            Assert.Equal(new[] { float.Parse(level.Groups[1].Value, CultureInfo.InvariantCulture) - 8, -0.88f }, Ball(s[1]));
+            Assert.Equal(new[] { Play.Num(level.Groups[1].Value) - 8, -0.88f }, Ball(s[1]));
             Assert.Contains("cursor angle 21.0, power 0\n", s[1]);
             Assert.Contains("PanelGameOver", s[2]);
         }

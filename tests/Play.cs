@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.Json;
@@ -14,6 +15,9 @@ namespace Tests
     {
         /// <summary> Prefs of a player past the tutorial, sound on. </summary>
         public const string Passed = "IsTutorialPassed=1 IsNotFirstEnter=1 IsSoundOn=1";
+
+        /// <summary> Out of bounds, then the wait before the game-over menus. </summary>
+        public const string Out = "event OutOfBounds; wait 1.3";
 
         static readonly string dll = Find();
         static readonly string root = Directory.CreateTempSubdirectory("golf").FullName;
@@ -70,6 +74,12 @@ namespace Tests
         public string[] Screens
         {
             get { return ("\n" + Output).Split("\n> ").Where(s => s.StartsWith("screen\n")).Select(s => s + "\n").ToArray(); }
+        }
+
+        /// <summary> A number as the example prints it. </summary>
+        public static float Num(string text)
+        {
+            return float.Parse(text, CultureInfo.InvariantCulture);
         }
 
         /// <summary> The theme rows of a screen: "normal ACTIVE, desert SELECT, winter 40, ...". </summary>

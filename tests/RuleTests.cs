@@ -1,6 +1,5 @@
 // The rules the jobs rest on: level joining, theme statuses and shop, game-over choices, the timer.
 using System;
-using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -9,13 +8,8 @@ namespace Tests
 {
     public class RuleTests
     {
-        const string Out = "event OutOfBounds; wait 1.3";
+        const string Out = Play.Out;
         const string Shop = "tap BtnThemeBack; tap BtnThemeshow; screen";
-
-        static float Num(Group g)
-        {
-            return float.Parse(g.Value, CultureInfo.InvariantCulture);
-        }
 
         [Fact]
         public void LevelsJoinEachOtherWithinTheCameraView()
@@ -24,14 +18,14 @@ namespace Tests
             Play p = Play.Run(Play.Passed, commands);
             var flags = p.Screens.Select(s => Regex.Match(s, @"flag \((\S+), (\S+)\)")).ToArray();
             // The first level's bottom sits on the camera's lower edge.
-            Assert.Equal(-2.5f, Num(flags[0].Groups[2]));
+            Assert.Equal(-2.5f, Play.Num(flags[0].Groups[2].Value));
             for (int i = 1; i < flags.Length; i++)
             {
                 // A play level (12 wide) and a filler (6 wide) further, up or down by the filler's half unit.
-                Assert.Equal(18f, Num(flags[i].Groups[1]) - Num(flags[i - 1].Groups[1]));
-                Assert.Equal(0.5f, Math.Abs(Num(flags[i].Groups[2]) - Num(flags[i - 1].Groups[2])));
+                Assert.Equal(18f, Play.Num(flags[i].Groups[1].Value) - Play.Num(flags[i - 1].Groups[1].Value));
+                Assert.Equal(0.5f, Math.Abs(Play.Num(flags[i].Groups[2].Value) - Play.Num(flags[i - 1].Groups[2].Value)));
                 // Bottom above the camera's lower edge, the filler's right end below PointToDown; no retry ERROR (Play checks).
-                Assert.InRange(Num(flags[i].Groups[2]), -2f, -1.5f);
+                Assert.InRange(Play.Num(flags[i].Groups[2].Value), -2f, -1.5f);
                 Assert.Contains("TxtLevelNumb: " + (i + 1) + "\n", p.Screens[i]);
             }
         }
@@ -127,8 +121,8 @@ namespace Tests
             var shakes = s.Skip(1).Take(6).Select(x => Regex.Match(x, @"Clock at \((\S+), (\S+)\)")).ToArray();
             foreach (Match m in shakes)
             {
-                Assert.InRange(Num(m.Groups[1]), -0.05f, 0.05f);
-                Assert.InRange(Num(m.Groups[2]), -0.05f, 0.05f);
+                Assert.InRange(Play.Num(m.Groups[1].Value), -0.05f, 0.05f);
+                Assert.InRange(Play.Num(m.Groups[2].Value), -0.05f, 0.05f);
             }
             Assert.True(shakes.Select(m => m.Value).Distinct().Count() > 1);
             // Time up: the clock back in its place, the game-over sound after the text.

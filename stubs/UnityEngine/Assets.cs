@@ -54,11 +54,12 @@ namespace UnityEngine
         {
             List<T> all = new List<T>();
             foreach (KeyValuePair<string, GameObject> p in prefabs)
-                if (p.Key.StartsWith(path + "/") && As<T>(p.Value) != null) all.Add(As<T>(p.Value));
+                if (p.Key.StartsWith(path + "/")) all.Add(As<T>(p.Value));
             string dir = Path.Combine(root, path);
             if (Directory.Exists(dir))
                 foreach (string file in Directory.GetFiles(dir, "*", SearchOption.AllDirectories).OrderBy(f => f, StringComparer.Ordinal))
-                    if (As<T>(LoadFile(file)) != null) all.Add(As<T>(LoadFile(file)));
+                    all.Add(As<T>(LoadFile(file)));
+            all.RemoveAll(a => a == null);
             return all.ToArray();
         }
 

@@ -9,7 +9,6 @@ namespace UnityEngine
     {
         public static Camera main { get; internal set; }
 
-        public bool orthographic { get; set; } = true;
         public float orthographicSize { get; set; } = 5;
         public float aspect { get; set; } = 16f / 9f;
         public float nearClipPlane { get; set; } = 0.3f;
@@ -102,16 +101,14 @@ namespace UnityEngine
     {
         public float volume { get; set; } = 1;
         public AudioClip clip { get; set; }
-        public bool isPlaying { get; private set; }
         public string lastPlayed { get; private set; }
 
         public void Play()
         {
-            isPlaying = clip != null;
             if (clip != null) Played(clip, 1);
         }
 
-        public void Stop() { isPlaying = false; }
+        public void Stop() { }
 
         public void PlayOneShot(AudioClip clip, float volumeScale = 1)
         {

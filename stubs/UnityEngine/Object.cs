@@ -47,8 +47,6 @@ namespace UnityEngine
             Engine.objects.Add(this);
         }
 
-        public GameObject() : this("New Game Object") { }
-
         public Transform transform { get; internal set; }
         public bool activeSelf { get; private set; }
         public bool activeInHierarchy

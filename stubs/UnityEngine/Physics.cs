@@ -21,12 +21,11 @@ namespace UnityEngine
         public bool isKinematic { get; set; }
         public Vector2 velocity { get; set; }
         public float gravityScale { get; set; } = 1;
-        public float mass { get { return 1; } }
 
-        /// <summary> A force acts over the next physics step; an impulse changes the velocity at once. </summary>
+        /// <summary> Mass 1: a force acts over the next physics step; an impulse changes the velocity at once. </summary>
         public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
         {
-            if (mode == ForceMode2D.Impulse) velocity += force / mass;
+            if (mode == ForceMode2D.Impulse) velocity += force;
             else this.force += force;
         }
     }
@@ -35,9 +34,8 @@ namespace UnityEngine
     {
         public bool isTrigger { get; set; }
         public PhysicsMaterial2D sharedMaterial { get; set; }
-        public Vector2 offset { get; set; }
 
-        internal Vector2 Center { get { return transform.TransformPoint(offset); } }
+        internal Vector2 Center { get { return transform.position; } }
     }
 
     public class CircleCollider2D : Collider2D
@@ -89,7 +87,7 @@ namespace UnityEngine
                 Rigidbody2D body = go.GetComponent<Rigidbody2D>();
                 if (body != null && !body.isKinematic)
                 {
-                    body.velocity += (gravity * body.gravityScale + body.force / body.mass) * dt;
+                    body.velocity += (gravity * body.gravityScale + body.force) * dt;
                     body.force = Vector2.zero;
                     go.transform.position += (Vector3)(body.velocity * dt);
                 }

@@ -55,8 +55,6 @@ namespace UnityEngine
             set { localAngle = value.eulerAngles.z - (parentTrans == null ? 0 : parentTrans.WorldAngle); }
         }
 
-        public Vector3 eulerAngles { get { return new Vector3(0, 0, WorldAngle); } }
-
         /// <summary> The local x axis in world space. </summary>
         public Vector3 right
         {
