@@ -489,8 +489,8 @@ namespace QuickGolf
         }
 
         /// <summary>
-        /// Picks a random inactive level of the given type. After 50 tries it gives up and returns
-        /// an active one.
+        /// Picks a random inactive level of the given type, the tutorial only when it is used in
+        /// game. After 50 tries it gives up and returns an active one.
         /// </summary>
         Level FindNonActive(Level.LevelTypes lvlNeededType)
         {
@@ -502,7 +502,7 @@ namespace QuickGolf
             Level lvl = lvls[Tools.RandomInt(0, lvls.Count)];
 
             int count = 0;
-            while (lvl.IsActive == true)
+            while (lvl.IsActive == true || (lvl == lvlTutorial && !settings.UseTutLvlInGame))
             {
                 lvl = lvls[Tools.RandomInt(0, lvls.Count)];
                 count++;

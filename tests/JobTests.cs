@@ -1,5 +1,6 @@
 // One test per job of the game (shared/JOBS.md), played through the example's typed commands.
 using System;
+using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -30,6 +31,9 @@ namespace Tests
             Assert.Contains("cursor angle 21.0, power 0\n", s[0]);
             Assert.Contains("Indicator (fill 0.90)", s[1]);
             Assert.Contains("cursor angle 59.0, power 0\n", s[1]);
+            // Past the tutorial, with it kept out of play, no new game opens on it (1 in 8 before).
+            string restarts = "screen" + string.Concat(Enumerable.Repeat("; event RestartNewGame; screen", 50));
+            Assert.DoesNotContain("level LevelTutorial:", Play.Run(Passed, restarts).Output);
         }
 
         [Fact]
