@@ -5,7 +5,7 @@ using Zenject;
 
 namespace QuickGolf
 {
-    public class MenuHandler : ITickable, IInitializable
+    public class MenuHandler : ITickable, IInitializable, System.IDisposable
     {
         public MenuStates State { get; private set; }
 
@@ -72,6 +72,23 @@ namespace QuickGolf
             MenuTestEvent.ThemeShow += ThemeShow;
             MenuTestEvent.RewardedVideo += RewardedVideo;
             MenuTestEvent.Tutorial += Tutorial;
+        }
+
+        /// <summary>
+        /// Called by Zenject when the scene's container goes, so the static events drop this handler.
+        /// </summary>
+        public void Dispose()
+        {
+            MenuTestEvent.InGameStart -= InGameStart;
+            MenuTestEvent.InGameTimer -= InGameTimer;
+            MenuTestEvent.GameOver -= GameOver;
+            MenuTestEvent.ShowText -= ShowText;
+            MenuTestEvent.RateUs -= RateUs;
+            MenuTestEvent.Gift -= Gift;
+            MenuTestEvent.EarnCoins -= EarnCoins;
+            MenuTestEvent.ThemeShow -= ThemeShow;
+            MenuTestEvent.RewardedVideo -= RewardedVideo;
+            MenuTestEvent.Tutorial -= Tutorial;
         }
 
         /// <summary>

@@ -16,10 +16,11 @@ namespace QuickGolf
 
         private void InstallMenu()
         {
-            // MenuHandler is bound under IInitializable, ITickable and its own type so Zenject
-            // calls Initialize and Tick on the single shared instance.
+            // MenuHandler is bound under IInitializable, ITickable, IDisposable and its own type so
+            // Zenject calls Initialize, Tick and Dispose on the single shared instance.
             Container.Bind<IInitializable>().ToSingle<MenuHandler>();
             Container.Bind<ITickable>().ToSingle<MenuHandler>();
+            Container.Bind<System.IDisposable>().ToSingle<MenuHandler>();
             Container.Bind<MenuHandler>().ToSingle();
             // The MenuEvent component comes from the scene object in settings and is only supplied
             // when MenuHandler is being injected.

@@ -5,7 +5,7 @@ using Zenject;
 
 namespace QuickGolf
 {
-    public class GameController : IInitializable, ITickable
+    public class GameController : IInitializable, ITickable, System.IDisposable
     {
         public int LevelScore { get; private set; }
         public InitData InitDataObj { get; private set; }
@@ -98,6 +98,29 @@ namespace QuickGolf
             GameTestEvent.GameOverWithGift += GameOverWithGift;
             GameTestEvent.GameOverWithVideo += GameOverWithVideo;
             GameTestEvent.LevelComplete += LevelComplete;
+        }
+
+        /// <summary>
+        /// Called by Zenject when the scene's container goes, so the static events drop this controller.
+        /// </summary>
+        public void Dispose()
+        {
+            GameEvent.OnLevelComplete -= LevelComplete;
+            GameEvent.OnGameOverFromClose -= GameOverFromClose;
+            GameEvent.OnRestartLevel -= RestartLevel;
+            GameEvent.OnOutOfBounds -= OutOfBounds;
+            GameEvent.OnTimeUp -= TimeUp;
+            GameEvent.OnNewSpot -= NewSpot;
+            GameEvent.OnRestartGame -= RestartGame;
+
+            GameTestEvent.RestartNewGame -= RestartGame;
+            GameTestEvent.RestartLevel -= TestRestartLevel;
+            GameTestEvent.GameOver -= TestGameOver;
+            GameTestEvent.OnTimeUp -= TimeUp;
+            GameTestEvent.OutOfBounds -= OutOfBounds;
+            GameTestEvent.GameOverWithGift -= GameOverWithGift;
+            GameTestEvent.GameOverWithVideo -= GameOverWithVideo;
+            GameTestEvent.LevelComplete -= LevelComplete;
         }
 
         public void Tick()

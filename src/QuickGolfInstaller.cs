@@ -17,9 +17,11 @@ namespace QuickGolf
         private void InstallSpeedGolf()
         {
             // Each service is bound as IInitializable, ITickable and its concrete type; dropping
-            // one of the first two stops Zenject calling Initialize or Tick on it.
+            // one of the first two stops Zenject calling Initialize or Tick on it. Those that
+            // subscribe to static events are also bound as IDisposable, so Zenject unsubscribes them.
             Container.Bind<IInitializable>().ToSingle<GameController>();
             Container.Bind<ITickable>().ToSingle<GameController>();
+            Container.Bind<System.IDisposable>().ToSingle<GameController>();
             Container.Bind<GameController>().ToSingle();
 
             Container.Bind<BallStateFactory>().ToSingle();
@@ -41,6 +43,7 @@ namespace QuickGolf
 
             Container.Bind<IInitializable>().ToSingle<ThemesController>();
             Container.Bind<ITickable>().ToSingle<ThemesController>();
+            Container.Bind<System.IDisposable>().ToSingle<ThemesController>();
             Container.Bind<ThemesController>().ToSingle();
 
             Container.Bind<IInitializable>().ToSingle<CameraCtrl>();

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 namespace QuickGolf
 {
-    public class ThemesController : ITickable, IInitializable
+    public class ThemesController : ITickable, IInitializable, IDisposable
     {
         [Inject]
         Ball ball;
@@ -55,6 +55,17 @@ namespace QuickGolf
             GameEvent.OnRestartLevel += Reload;
             GameEvent.OnNewSpot += Reload;
             MenuEvent.OnThemeChange += SetTheme;
+        }
+
+        /// <summary>
+        /// Called by Zenject when the scene's container goes, so the static events drop this controller.
+        /// </summary>
+        public void Dispose()
+        {
+            GameEvent.OnRestartGame -= Reload;
+            GameEvent.OnRestartLevel -= Reload;
+            GameEvent.OnNewSpot -= Reload;
+            MenuEvent.OnThemeChange -= SetTheme;
         }
 
         public void InitAfterMenu()

@@ -1,4 +1,4 @@
-// Replacement for Zenject's CompositionRoot and MonoInstaller: Start runs the installers then Initialize on every IInitializable, Update calls Tick on every ITickable.
+// Replacement for Zenject's CompositionRoot and MonoInstaller: Start runs the installers then Initialize on every IInitializable, Update calls Tick on every ITickable, OnDestroy Dispose on every IDisposable.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -38,6 +38,11 @@ namespace Zenject
         public void Update()
         {
             tickables.ForEach(tickable => tickable.Tick());
+        }
+
+        public void OnDestroy()
+        {
+            Container.ResolveAll<System.IDisposable>().ForEach(disposable => disposable.Dispose());
         }
     }
 }
