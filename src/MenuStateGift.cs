@@ -36,9 +36,12 @@ namespace QuickGolf
         private Vector3 giftOrgScale;
         private Vector3 circleOrgScale;
         /// <summary>
-        /// Guards OpenGift so repeated taps start only one animation and one payout chain.
+        /// Guards OpenGift so repeated taps start only one animation and one payout chain; Stop
+        /// clears it, which also ends a chain still waiting.
         /// </summary>
         private bool isClickOnGift;
+        private Sequence seq;
+        private Tweener circleTween;
 
         public MenuStateGift(Settings settings, MenuHandler menuHandler) : base(menuHandler)
         {
@@ -66,7 +69,7 @@ namespace QuickGolf
         {
             if (!isClickOnGift)
             {
-                Sequence seq = DOTween.Sequence();
+                seq = DOTween.Sequence();
 
                 // Each step reads localScale when the sequence is built, so all four targets are
                 // based on the starting scale, not on the previous step.
@@ -94,25 +97,27 @@ namespace QuickGolf
         IEnumerator WaitAndCircleAppear(float waitTime)
         {
             yield return new WaitForSeconds(waitTime);
+            if (!isClickOnGift) yield break;
 
             float duration = 0.4f;
 
             settings.CircleGift.SetActive(true);
 
             Vector3 scaleBefore = settings.CircleGift.transform.localScale;
-            settings.CircleGift.transform.DOScale(new Vector3(scaleBefore.x * 8f, scaleBefore.y * 6f, scaleBefore.z), duration);
+            circleTween = settings.CircleGift.transform.DOScale(new Vector3(scaleBefore.x * 8f, scaleBefore.y * 6f, scaleBefore.z), duration);
 
             // The coin sound plays 0.1 seconds after the circle appears, and the state change
             // follows 0.5 seconds after.
             menuHandler.Async.StartCoroutine(WaitAndPlayClip(duration - 0.3f));
-            // The coroutines run on menuHandler.Async, so they keep running after this state stops
-            // unless something else stops them.
+            // The coroutines run on menuHandler.Async and outlive this state, so each checks
+            // isClickOnGift after its wait.
             menuHandler.Async.StartCoroutine(WaitAndStopState(duration + 0.1f));
         }
 
         IEnumerator WaitAndPlayClip(float waitTime)
         {
             yield return new WaitForSeconds(waitTime);
+            if (!isClickOnGift) yield break;
 
             menuHandler.AudioSource.PlayOneShot(settings.ClipCoinsGet, settings.VolumeCoinsGet);
         }
@@ -120,6 +125,7 @@ namespace QuickGolf
         IEnumerator WaitAndStopState(float waitTime)
         {
             yield return new WaitForSeconds(waitTime);
+            if (!isClickOnGift) yield break;
 
             // The amount is chosen only when the state changes, using this popup's own range, not
             // the ad range.
@@ -145,6 +151,9 @@ namespace QuickGolf
 
             settings.PanelGift.SetActive(false);
 
+            // Running tweens would go on scaling the gift and circle after the reset below.
+            if (seq != null) seq.Kill();
+            if (circleTween != null) circleTween.Kill();
             // Restoring the scales lets the next gift animate from the same size.
             GiftTrans.localScale = giftOrgScale;
             settings.CircleGift.transform.localScale = circleOrgScale;
