@@ -16,6 +16,8 @@ namespace QuickGolf
         Vector3 initScale;
         Color initColor;
         Sequence mySequence;
+        /// <summary> The wait before the fade, then the fade itself; Stop ends either. </summary>
+        Coroutine fade;
 
         private string message;
 
@@ -50,19 +52,20 @@ namespace QuickGolf
             mySequence.Append(TransTxtState.DOScale(VecScale(initScale, 0.9f), 0.3f));
             mySequence.Append(TransTxtState.DOScale(VecScale(initScale, 2.2f), 0.4f));
 
-            menuHandler.Async.StartCoroutine(WaitAndDissapear(0.95f));
+            fade = menuHandler.Async.StartCoroutine(WaitAndDissapear(0.95f));
         }
 
         IEnumerator WaitAndDissapear(float waitTime)
         {
             yield return new WaitForSeconds(waitTime);
 
-            menuHandler.Async.StartCoroutine(Tools.ChangeColor(TxtState, Tools.SetAlpha(TxtState.color, 0f), 0.2f));
+            fade = menuHandler.Async.StartCoroutine(Tools.ChangeColor(TxtState, Tools.SetAlpha(TxtState.color, 0f), 0.2f));
         }
 
         public override void Stop()
         {
             mySequence.Kill();
+            menuHandler.Async.StopCoroutine(fade);
 
             menuHandler.PanelInGame.SetActive(false);
             TxtState.gameObject.SetActive(false);
