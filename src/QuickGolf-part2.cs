@@ -40,6 +40,10 @@ namespace QuickGolf
         /// Seconds a result text stays up before the next level or the game-over menus.
         /// </summary>
         private const float timeTxtState = 1.2f;
+        /// <summary>
+        /// The pending wait before the game-over menus; a restart stops it.
+        /// </summary>
+        private Coroutine gameOverMenus;
 
         public GameController(Settings settings, Ball ball, PunchCursor punchCursor, AsyncProcessor asyncProcessor,
                             CameraCtrl cameraCtrl, LevelsManager levelManager)
@@ -238,6 +242,7 @@ namespace QuickGolf
             // The next Tick calls StartingState, which shows the cursor and starts the timer
             // again.
             state = GameStates.WaitingToStart;
+            if (gameOverMenus != null) asyncProcessor.StopCoroutine(gameOverMenus);
             ball.ChangeState(BallStates.Start);
             punchCursor.ChangeState(PunchStates.NotShown);
             menuHandler.ChangeState(MenuStates.InGameStart);
@@ -265,7 +270,7 @@ namespace QuickGolf
             // GameOver is set before the wait so UpdateGameOver stops the ball and cursor while
             // the text is showing.
             state = GameStates.GameOver;
-            asyncProcessor.StartCoroutine(WaitAndBeforGameOverMenus(timeTxtState));
+            gameOverMenus = asyncProcessor.StartCoroutine(WaitAndBeforGameOverMenus(timeTxtState));
         }
 
         private void TimeUp()
@@ -275,7 +280,7 @@ namespace QuickGolf
                 menuHandler.AudioSource.PlayOneShot(settings.ClipGameOver, settings.VolumeGameOver);
 
             state = GameStates.GameOver;
-            asyncProcessor.StartCoroutine(WaitAndBeforGameOverMenus(timeTxtState));
+            gameOverMenus = asyncProcessor.StartCoroutine(WaitAndBeforGameOverMenus(timeTxtState));
         }
 
         /// <summary>
