@@ -72,7 +72,7 @@ namespace QuickGolf
         {
             //Якщо NULL, встановиться перша з ListTheme
             if (PrefsCenter.CurrentTheme == string.Empty || PrefsCenter.CurrentTheme == null)
-                PrefsCenter.CurrentTheme = settings.FirstTheme;
+                PrefsCenter.CurrentTheme = settings.FirstTheme.ToLower();
             
             //Set cost to Theme (should init before UI equipment)
 
