@@ -199,7 +199,6 @@ namespace QuickGolf
 
             // Scales x and y only; with scaler 1.2 a unit button grows to 1.2 by 1.2.
             Vector3 attScale = new Vector3(initScale.x * scaler, initScale.y * scaler, initScale.z);
-            Vector3 initialScale = new Vector3(initScale.x, initScale.y, initScale.z);
 
             float dur = 1.1f;
             // Assigning to the parameter does not reach the caller's field, so the sequences are
@@ -212,7 +211,7 @@ namespace QuickGolf
 
             seqScale = DOTween.Sequence();
             seqScale.Append(trans.DOScale(attScale, dur));
-            seqScale.Append(trans.DOScale(initialScale, dur));
+            seqScale.Append(trans.DOScale(initScale, dur));
             seqScale.SetLoops(-1);
         }
 

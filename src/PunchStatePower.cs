@@ -51,7 +51,7 @@ namespace QuickGolf
 
                 for (int i = 0; i < punchCursor.CursorDots.Count; i++)
                 {
-                    SpriteRenderer dots = punchCursor.CursorDots[i].GetComponent<SpriteRenderer>();
+                    SpriteRenderer dots = punchCursor.CursorDots[i];
 
                     //Находим первый не шоу дот и подсвечиваем его. (но при старте шоу)
                     if (dots.color.a != 1f)
@@ -75,7 +75,7 @@ namespace QuickGolf
 
                 for (int i = punchCursor.CursorDots.Count - 1; i >= 0; i--)
                 {
-                    SpriteRenderer dots = punchCursor.CursorDots[i].GetComponent<SpriteRenderer>();
+                    SpriteRenderer dots = punchCursor.CursorDots[i];
 
                     //Находим первый шоу дот и скрываем его. (но при старте !шоу)
                     if (dots.color.a != alphaCursorDot)

@@ -146,7 +146,7 @@ namespace QuickGolf
             if (themeObj != null)
             {
                 // The lowercase name is stored, which matches how InitAfterMenu compares.
-                PrefsCenter.CurrentTheme = themeName.ToString();
+                PrefsCenter.CurrentTheme = themeName;
 
                 settings.GrassUpMat.color = themeObj.fieldsColors.colUp;
                 settings.GrassMiddleMat.color = themeObj.fieldsColors.colMiddle;
